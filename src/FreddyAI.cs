@@ -418,7 +418,7 @@ public class FreddyAI : MonoBehaviour
 
 			for (int i = 0; i < numOfHandAttack; i++)
 			{
-				controller.Summon("Freddy_Impale");
+				controller.Summon("Freddy_Impale", 0.5f);
 
 				yield return new WaitForSeconds(2f);
 

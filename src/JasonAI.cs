@@ -53,7 +53,7 @@ public class JasonAI : MonoBehaviour
     public void SetupDifficulty()
     {
         // bosses are tougher in casual mode
-        if (GameManager.instance.currentDifficulty == Difficulty.CasualMode)
+        if (GameManager.instance.currentDifficulty == Difficulty.EasyMode)
         {
             enrageSpeed = 6f;
             normalSpeed = 4f;
@@ -111,6 +111,11 @@ public class JasonAI : MonoBehaviour
                     // we check if we are facing the player, then we turn
                     CheckPlayerInSight();
                 }
+            }
+
+            if (FindPlayerInVicinity() && CheckForOneWayPlatform())
+            {
+                StartWalkingDown();
             }
         }
     }
@@ -458,7 +463,7 @@ public class JasonAI : MonoBehaviour
         else if (GameManager.instance.currentSkinIndex == 1)
         {
             Debug.Log("achievemtn unlocked jason vs jason");
-            GooglePlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_jason_vs_crystal_jason, 100f);
+            GooglePlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_jason_vs_jason, 100f);
         }
     }
 

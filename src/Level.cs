@@ -26,7 +26,7 @@ public class Level : MonoBehaviour {
 
     public void SetupLevel()
     {
-        if (GameManager.instance.currentDifficulty == Difficulty.CasualMode)
+        if (GameManager.instance.currentDifficulty == Difficulty.EasyMode)
         {
             foreach (MonsterController monster in classicMonsters)
             {

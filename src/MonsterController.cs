@@ -286,6 +286,10 @@ public class MonsterController : MonoBehaviour
         {
             GetComponent<JasonAI>().Death();
         }
+        else if (bossType == BossType.Freddy)
+        {
+            GetComponent<FreddyAI>().Death();
+        }
 
         // BossDied runs at once. The bits and score come 1 s later.
         GameManager.instance.levelLoader.currentLevel.BossDied();

@@ -436,8 +436,7 @@ public class UIManager : MonoBehaviour
     public void NextSkin()
     {
         SoundManager.instance.PlayButtonSound();
-        // Moves two entries at a time through skins.
-        GameManager.instance.currentSkinIndex += 2;
+        GameManager.instance.currentSkinIndex++;
         SetSkin(GameManager.instance.currentSkinIndex);
     }
 
@@ -445,7 +444,7 @@ public class UIManager : MonoBehaviour
     public void PreviousSkin()
     {
         SoundManager.instance.PlayButtonSound();
-        GameManager.instance.currentSkinIndex -= 2;
+        GameManager.instance.currentSkinIndex--;
         SetSkin(GameManager.instance.currentSkinIndex);
     }
 
