@@ -189,5 +189,8 @@ namespace UnityEngine
         }
 
         internal void Reparent(Transform p) => parent = p;
+
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
     }
 }
