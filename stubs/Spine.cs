@@ -8,7 +8,6 @@ namespace Spine
     public class TrackEntry
     {
         public string Animation;
-        public bool Loop;
         public float TrackTime;
     }
 
@@ -17,7 +16,7 @@ namespace Spine
         readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) =>
-            tracks[trackIndex] = new TrackEntry { Animation = animationName, Loop = loop };
+            tracks[trackIndex] = new TrackEntry { Animation = animationName };
 
         public TrackEntry GetCurrent(int trackIndex) => tracks.TryGetValue(trackIndex, out var entry) ? entry : null;
     }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        public Dictionary<string, object> parameters = new Dictionary<string, object>();
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetBool(string name, bool value) => parameters[name] = value;

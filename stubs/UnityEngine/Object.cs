@@ -50,7 +50,6 @@ namespace UnityEngine
             if (!asset) Host.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -99,26 +98,12 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public new string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     }
 
     public class Behaviour : Component
     {
-        bool enabledValue = true;
-
-        public bool enabled
-        {
-            get => enabledValue;
-            set
-            {
-                if (value == enabledValue) return;
-                enabledValue = value;
-                if (this is MonoBehaviour mb && mb.awoken && gameObject.activeInHierarchy)
-                    Host.Send(mb, value ? "OnEnable" : "OnDisable");
-            }
-        }
+        public bool enabled = true;
     }
 
     public class Coroutine
@@ -161,7 +146,7 @@ namespace UnityEngine
         public Transform parent { get; private set; }
         internal List<Transform> children = new List<Transform>();
 
-        public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
+        internal Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
         public Vector3 position
         {

@@ -21,10 +21,9 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public bool isKinematic;
-        public float mass = 1f;
         public RigidbodyConstraints2D constraints;
 
-        public void AddForce(Vector2 force) => velocity += force * (Time.fixedDeltaTime / mass);
+        public void AddForce(Vector2 force) => velocity += force * Time.fixedDeltaTime;
     }
 
     public struct RaycastHit2D

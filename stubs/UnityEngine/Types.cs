@@ -16,7 +16,6 @@ namespace UnityEngine
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => "(" + x + ", " + y + ")";
     }
 
     public struct Vector3
@@ -28,7 +27,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static float Distance(Vector3 a, Vector3 b) { var d = a - b; return (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z); }
-        public override string ToString() => "(" + x + ", " + y + ", " + z + ")";
     }
 
     public struct Quaternion
@@ -61,7 +59,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double clock;
-        public static float time => (float)clock;
         public static float deltaTime;
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
