@@ -109,8 +109,7 @@ namespace UnityEngine
             ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
 
         static List<Collider2D> Colliders(int layerMask) =>
-            Host.objects.Where(o => o.activeInHierarchy && (layerMask & (1 << o.layer)) != 0)
-                .SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            Host.Active<Collider2D>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0).ToList();
 
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = -5)
         {
@@ -145,7 +144,7 @@ namespace UnityEngine
         // One fixed step: bodies move by their velocity, then triggers that begin to touch are told.
         internal static void Step()
         {
-            foreach (var body in Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList())
+            foreach (var body in Host.Active<Rigidbody2D>())
             {
                 var v = body.velocity;
                 if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
