@@ -1,7 +1,7 @@
 // The start: does the engine's part for the game's scripts. It builds the main scene from the
 // game's own classes in code, as the engine would load it (art is blank placeholders), runs it on
-// the stand-in engine, and reads the user's buttons from standard input: one a line, the name of a
-// UIManager or GameManager method, or "wait SECONDS".
+// the stand-in engine, and reads the user's buttons from standard input: one a line, a button on
+// screen, a UIManager or GameManager method that nothing calls, or "wait SECONDS".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,6 +26,22 @@ public static class MainScene
         ("bossHealthBar", new[] { "bossName", "bossHealth" }),
         ("gameOverObj", new[] { "secondHighScoreLabel" }),
         ("congratulationObj", new[] { "finalResultText", "congNextBtn", "congRateUsBtn", "congSupportBtn", "supportInfo", "currentTotalChapterScore2" }),
+    };
+
+    // The buttons on each object of the scene; a press reaches one only while its object is shown.
+    static readonly (string on, string[] names)[] buttons =
+    {
+        ("otherObj", new[] { "StartGame", "ChangeDifficulty", "ExitGame" }),
+        ("inMapScreen", new[] { "BackGame" }), ("playBtn", new[] { "PlayGame" }), ("nextSkinBtn", new[] { "NextSkin" }),
+        ("previousBtn", new[] { "PreviousSkin" }), ("daveSkinSelectBtn", new[] { "SelectSkin" }), ("buyButton", new[] { "UnlockSkin" }),
+        ("nextChapter", new[] { "NextChapter" }), ("previousChapter", new[] { "PreviousChapter" }),
+        ("gemText", new[] { "GetGems" }),
+        ("inGameScreen", new[] { "PauseGame" }),
+        ("pauseObj", new[] { "ResumeGame", "Settings", "BackToMainMenu" }),
+        ("settingsObj", new[] { "ExitSettings", "RestartLevel" }), ("touchControlBtn", new[] { "ToggleTouchControls" }),
+        ("congratulationObj", new[] { "ShareFB" }), ("congNextBtn", new[] { "Next" }), ("congRateUsBtn", new[] { "RateUS" }), ("congSupportBtn", new[] { "SupportUsUI" }),
+        ("watchVideoObj", new[] { "WatchVideo", "DontWatchVideo" }),
+        ("GetGemsUI", new[] { "CloseGetGems", "GetFreeGems" }), ("SupportUSUI", new[] { "CLoseSupportUS" }), ("NewCharacterUI", new[] { "CloseNewCharacterUI" }),
     };
 
     static readonly string[] hidden =
@@ -201,19 +217,24 @@ public static class MainScene
         return knife;
     }
 
-    // Calls a button's method as the scene's buttons do; a toggle passes its new state.
-    public static bool Press(string name)
+    // Clicks a button, if it is on screen, as the scene's buttons do; a toggle passes its new state.
+    // The other methods that take no argument, which nothing in the scripts calls, are called by name.
+    // Returns why nothing was pressed, or null.
+    public static string Press(string name)
     {
+        var on = buttons.FirstOrDefault(b => b.names.Contains(name)).on;
+        if (on != null && !UIPart(on).activeInHierarchy) return "Not on screen: " + name;
+        bool toggle = name == nameof(UIManager.ToggleTouchControls);
         foreach (var target in new MonoBehaviour[] { ui, GameManager.instance })
         {
-            var method = target.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance);
-            var parameters = method?.GetParameters();
-            if (method == null || method.DeclaringType != target.GetType() || parameters.Length > 1) continue;
-            if (parameters.Length == 1) ui.touchControlBtn.isOn = !ui.touchControlBtn.isOn;
-            method.Invoke(target, parameters.Length == 1 ? new object[] { ui.touchControlBtn.isOn } : null);
-            return true;
+            var method = target.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+            if (method == null || method.GetParameters().Length != (toggle ? 1 : 0)) continue;
+            if (toggle) ui.touchControlBtn.isOn = !ui.touchControlBtn.isOn;
+            try { method.Invoke(target, toggle ? new object[] { ui.touchControlBtn.isOn } : null); }
+            catch (TargetInvocationException e) { Debug.LogError("Exception: " + e.InnerException); }
+            return null;
         }
-        return false;
+        return "Not a button: " + name;
     }
 
     public static string Visible() => string.Join(", ", Shown(ui.transform));
@@ -236,13 +257,12 @@ public static class Program
         {
             line = line.Trim();
             Console.WriteLine("> " + line);
-            if (line.StartsWith("wait "))
-                Host.Run(float.Parse(line.Substring(5), CultureInfo.InvariantCulture));
-            else if (MainScene.Press(line))
-                Host.Run(0.5f);
-            else
-                Console.WriteLine("Unknown button: " + line);
-            Console.WriteLine("Visible: " + MainScene.Visible());
+            float seconds = 0.5f;
+            string refused = line.Split(' ')[0] != "wait" ? MainScene.Press(line)
+                : float.TryParse(line.Substring(4), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) ? null
+                : "Not a number of seconds: " + line;
+            if (refused == null) Host.Run(seconds);
+            Console.WriteLine(refused ?? "Visible: " + MainScene.Visible());
         }
     }
 }

@@ -60,6 +60,7 @@ public class LevelLoader : MonoBehaviour
         GameManager.instance.isGameOver = true;
         GameManager.instance.bossActivated = false;
         UIManager.instance.OpenScreen(ScreenType.MenuScreen);
+        UIManager.instance.otherObj.SetActive(true);
 
         if (GameManager.instance.daveLife <= 0)
             GameManager.instance.CompleteGameOver();

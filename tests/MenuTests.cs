@@ -14,7 +14,7 @@ public class MenuTests : GameTest
 
     static void Press(params string[] buttons)
     {
-        foreach (var b in buttons) Assert.True(MainScene.Press(b), b);
+        foreach (var b in buttons) Assert.Null(MainScene.Press(b));
     }
 
     static bool On(Component c) => c.gameObject.activeSelf;
@@ -67,6 +67,8 @@ public class MenuTests : GameTest
         AssertSkin("DAVITA", true, false);
         Assert.True(Ui.buyButton.activeSelf);
         Assert.Equal("100", Ui.gemCostText.text);
+        Assert.Equal("Not on screen: NextSkin", MainScene.Press("NextSkin"));
+        AssertSkin("DAVITA", true, false);
         Press("PreviousSkin");
         AssertSkin("JASON MASK", true, true);
         Assert.False(Ui.buyButton.activeSelf);
@@ -118,7 +120,7 @@ public class MenuTests : GameTest
     public void ChaptersStepForwardToComingSoonAndBack()
     {
         Start();
-        Press("NextChapter");
+        Press("StartGame", "NextChapter");
         Assert.False(Ui.playBtn.activeSelf || Ui.nextChapter.activeSelf);
         Assert.True(Ui.comingSoon.activeSelf && Ui.previousChapter.activeSelf);
         Assert.Same(Ui.chapterImages[1], Ui.chapterImage.sprite);
@@ -145,7 +147,7 @@ public class MenuTests : GameTest
     public void PauseStopsTimeAndEveryWayOutRestartsIt()
     {
         Start();
-        Press("PlayGame");
+        Press("StartGame", "PlayGame");
         Host.Run(1);
         foreach (var exit in new[] { "ResumeGame", "ExitSettings", "RestartLevel" })
         {
@@ -169,7 +171,7 @@ public class MenuTests : GameTest
     public void HudShowsScoreAmmoAndLives()
     {
         Start();
-        Press("PlayGame");
+        Press("StartGame", "PlayGame");
         Host.Run(1);
         Assert.True(Ui.inGameScreen.activeSelf);
         Assert.Same(Ui.ammoSprites[8], Ui.ammoImage.sprite);
@@ -266,12 +268,16 @@ public class MenuTests : GameTest
     public void TouchToggleIsSavedAndExitQuits()
     {
         Start();
-        Press("ToggleTouchControls");
+        Press("StartGame", "PlayGame");
+        Host.Run(1);
+        Press("PauseGame", "Settings", "ToggleTouchControls");
         Assert.False(Ui.touchControlsObj.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("TouchControls", -1));
         Press("ToggleTouchControls");
         Assert.True(Ui.touchControlsObj.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("TouchControls", -1));
+        Press("ExitSettings", "PauseGame", "BackToMainMenu");
+        Host.Run(1);
         Assert.False(Application.quitRequested);
         Press("ExitGame");
         Assert.True(Application.quitRequested);

@@ -43,6 +43,7 @@ public class RunTests : GameTest
         var level = MainScene.EmptyLevel();
         level.monsters = new[] { MainScene.Monster<ZombieAI>(level.gameObject, "Zombie", -30).GetComponent<MonsterController>() };
         Start(level.gameObject);
+        MainScene.ui.StartGame();
         Game.PlayGame();
         Host.Run(0.5f);
 
@@ -72,7 +73,7 @@ public class RunTests : GameTest
         Assert.Equal(3, Game.numberOfTimesDied);
         Assert.True(Game.dave == null);
         Assert.False(MainScene.ui.gameOverObj.activeSelf);
-        Assert.True(MainScene.ui.inMenuScreen.activeSelf);
+        Assert.True(MainScene.ui.inMenuScreen.activeSelf && MainScene.ui.otherObj.activeSelf);
         Assert.Equal("HighScore : 70", MainScene.ui.highScoreLabel.text);
         Assert.Equal("70", PlayerPrefs.GetString("highscore"));
         Assert.Same(SoundManager.instance.menuMusic, Music.clip);
@@ -83,6 +84,7 @@ public class RunTests : GameTest
     public void PauseMenuRestartsOrBanksTheLevel()
     {
         Start(MainScene.EmptyLevel().gameObject);
+        MainScene.ui.StartGame();
         Game.PlayGame();
         Host.Run(0.5f);
         var first = Game.levelLoader.currentLevel;
@@ -101,7 +103,7 @@ public class RunTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(250, Game.highScore);
         Assert.True(Game.isGameOver);
-        Assert.True(MainScene.ui.inMenuScreen.activeSelf);
+        Assert.True(MainScene.ui.inMenuScreen.activeSelf && MainScene.ui.otherObj.activeSelf);
         Assert.True(Game.levelLoader.currentLevel == null);
     }
 

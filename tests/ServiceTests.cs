@@ -49,6 +49,8 @@ public class ServiceTests : GameTest
         Assert.Equal(2, FB.sharedLinks.Count);
         Assert.False(MainScene.ui.congratulationObj.activeSelf);
 
+        MainScene.Press("OpenCongratulationPanel");
+        MainScene.Press("Next");
         MainScene.Press("RateUS");
         Assert.Equal(new[] { "market://details?id=com.dangerous.dave" }, Application.openedURLs);
 
