@@ -340,17 +340,16 @@ public class JasonAI : MonoBehaviour
 
     public void StartWalkingDown()
     {
-        // walking down animation triggered
-        isWalkingDown = true;
-        controller.xSpeed = 0;
-        // Kinematic so physics does not fight the stepwise repositioning done in walkingDown.
-        controller.body.isKinematic = true;
-
         float playerGroundPos = GameManager.instance.dave.groundedTrans.position.y;
         
         // check if player is below jason
         if (playerGroundPos < controller.groundedTrans.position.y)
         {
+            // walking down animation triggered
+            isWalkingDown = true;
+            controller.xSpeed = 0;
+            // Kinematic so physics does not fight the stepwise repositioning done in walkingDown.
+            controller.body.isKinematic = true;
             StartCoroutine(walkingDown());
         }
     }
@@ -379,7 +378,7 @@ public class JasonAI : MonoBehaviour
             RaycastHit2D col = Physics2D.Linecast(controller.groundedTrans.position, stairsDownPos, controller.groundMask);
             
             // smooth movement when moving dwon
-            transform.position = new Vector3(transform.position.x, col.point.y + 1.86f, transform.position.z);
+            transform.position = new Vector3(transform.position.x, (col ? col.point.y : stairsDownPos.y) + 1.86f, transform.position.z);
 
             yield return new WaitForSeconds(0.3f);
 

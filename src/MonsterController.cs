@@ -345,8 +345,8 @@ public class MonsterController : MonoBehaviour
     }
 
     /// <summary>
-    /// The hit check happens 0.2 s in, over radius 2 on layer 8 only (256 = 1 &lt;&lt; 8). The
-    /// collider found there must have a DaveController.
+    /// The hit check happens 0.2 s in, unless the enemy died meanwhile, over radius 2 on layer 8
+    /// only (256 = 1 &lt;&lt; 8). The collider found there must have a DaveController.
     /// </summary>
     IEnumerator meleeAttack(string attacker, string attackType, float time, bool normalAttack)
     {
@@ -356,7 +356,7 @@ public class MonsterController : MonoBehaviour
 
         yield return new WaitForSeconds(0.2f);
 
-        if (normalAttack == true)
+        if (normalAttack == true && isDead == false)
         {
             Collider2D hit = Physics2D.OverlapCircle(transform.position, 2f, 256);
             if (hit != null)
@@ -416,6 +416,8 @@ public class MonsterController : MonoBehaviour
         xSpeed = 0;
 
         yield return new WaitForSeconds(timer);
+        if (isDead)
+            yield break;
         
  		xSpeed = lastmove;
 

@@ -27,10 +27,10 @@ public class ReadAtlas : MonoBehaviour {
 	IEnumerator PlayDeathAnim () {
 
         Debug.Log(sprites[imgNr].Attributes.Item(0).Value);
-        // Attributes are read by position, so XML attribute order matters: 1 is x, 3 width, 4
-        // height. Rect y counts from the bottom: on a 1024-high texture, a 200 value gives 824. At
-        // least one sprite node is required.
-        Sprite cool = Sprite.Create(deathFile, new Rect(int.Parse(sprites[imgNr].Attributes.Item(1).Value), deathFile.height - int.Parse(sprites[imgNr].Attributes.Item(4).Value), int.Parse(sprites[imgNr].Attributes.Item(3).Value), int.Parse(sprites[imgNr].Attributes.Item(4).Value)), new Vector2(0.5f, 0.5f), 100);
+        // Attributes are read by position, so XML attribute order matters: 1 is x, 2 y from the
+        // top, 3 width, 4 height. Rect y counts from the bottom: on a 1024-high texture, y 0 and
+        // height 200 give 824. At least one sprite node is required.
+        Sprite cool = Sprite.Create(deathFile, new Rect(int.Parse(sprites[imgNr].Attributes.Item(1).Value), deathFile.height - int.Parse(sprites[imgNr].Attributes.Item(2).Value) - int.Parse(sprites[imgNr].Attributes.Item(4).Value), int.Parse(sprites[imgNr].Attributes.Item(3).Value), int.Parse(sprites[imgNr].Attributes.Item(4).Value)), new Vector2(0.5f, 0.5f), 100);
         yield return new WaitForSeconds(0.5f);
         PlayerDeathScreen.sprite = cool;
         imgNr++;

@@ -32,11 +32,11 @@ public class ThiefAI : MonoBehaviour {
         bool dectectPlayer = false; 
         if (controller.IsFacingRight) {           
             dectectPlayer = Physics2D.Linecast(new Vector2(transform.position.x + 1.0f, 
-            transform.position.y + 1.0f ), new Vector2(transform.position.x + 18.0f, transform.position.y + 1.0f), 256 );
+            transform.position.y + 1.0f ), new Vector2(transform.position.x + 18.0f, transform.position.y + 1.0f), playerMask );
         }        
         else {
             dectectPlayer = Physics2D.Linecast(new Vector2(transform.position.x - 1.0f,
-            transform.position.y + 1.0f ), new Vector2(transform.position.x - 18.0f, transform.position.y + 1.0f), 256 );
+            transform.position.y + 1.0f ), new Vector2(transform.position.x - 18.0f, transform.position.y + 1.0f), playerMask );
         }
 
         // The sound plays only when RangeAttack reports that an attack was actually made.

@@ -100,6 +100,7 @@ public class ZombieAI : MonoBehaviour
             // the zombie toward a player seen on the right.
             controller.IsFacingRight = false;
             ChangeDirection();
+            return true;
 		}
 
 
@@ -264,15 +265,14 @@ public class ZombieAI : MonoBehaviour
     /// </summary>
     public void StartWalkingDown()
 	{
-        isWalkingDown = true;
-        controller.xSpeed = 0f;
-        // The zombie is made kinematic so physics does not move it while the coroutine sets its
-        // position directly.
-        controller.body.isKinematic = true;
-
 		float yy = GameManager.instance.dave.groundedTrans.position.y;
 		if(yy < controller.groundedTrans.position.y)
 		{
+			isWalkingDown = true;
+			controller.xSpeed = 0f;
+			// The zombie is made kinematic so physics does not move it while the coroutine sets its
+			// position directly.
+			controller.body.isKinematic = true;
 			StartCoroutine(walkingDown());
 		}
 	}
@@ -299,9 +299,9 @@ public class ZombieAI : MonoBehaviour
 			ToggleStairAnimation();
 			Vector3 stairsDownPos = new Vector3(controller.groundedTrans.position.x, controller.groundedTrans.position.y - 1, controller.groundedTrans.position.z);
 			var col = Physics2D.Linecast(controller.groundedTrans.position, stairsDownPos, controller.groundMask);
-			// Snaps the zombie onto the ground found up to one unit below its feet, raised by
-			// 1.86.
-			transform.position = new Vector3(transform.position.x, col.point.y + 1.86f, transform.position.z);
+			// Snaps the zombie onto the ground found up to one unit below its feet, else one unit
+			// down, raised by 1.86.
+			transform.position = new Vector3(transform.position.x, (col ? col.point.y : stairsDownPos.y) + 1.86f, transform.position.z);
 			yield return new WaitForSeconds(0.3f);
 
 			if(!CheckForOneWayPlatform()){

@@ -102,6 +102,23 @@ public class MonsterTests : GameTest
     }
 
     [Fact]
+    public void ZombieAndJasonStepDownOneUnitWhereNoGroundIsWithinIt()
+    {
+        var l = MainScene.EmptyLevel();
+        foreach (var x in new[] { -5f, 5f })
+        {
+            MainScene.Block(l.gameObject, "shelf", MainScene.GroundLayer, x, 1.5f, 4, 1);
+            MainScene.Block(l.gameObject, "oneWay", MainScene.OneWayLayer, x, 4.15f, 4, 0.5f);
+        }
+        Boss<JasonAI>(l, BossType.Jason, 4, -5).transform.localPosition = new Vector3(-5, 6.26f, 0);
+        Add<ZombieAI>(l, "Zombie", 5, 6.26f);
+        Play(l);
+        Host.Run(1);
+        Assert.InRange(Get<Transform>("Jason").position.y, 3.86f, 5.3f);
+        Assert.InRange(Get<Transform>("Zombie").position.y, 3.86f, 5.3f);
+    }
+
+    [Fact]
     public void SpiderMovesToDaveInVicinityAndKillsHimWithLunge()
     {
         var l = MainScene.EmptyLevel();
@@ -199,6 +216,25 @@ public class MonsterTests : GameTest
         Assert.Equal(140, G.lastLevelScore);
         Host.Frame();
         Assert.False(t);
+    }
+
+    [Fact]
+    public void EnemyKilledWhileWindingUpLandsNoHit()
+    {
+        var l = MainScene.EmptyLevel();
+        Add<ZombieAI>(l, "Zombie", -10);
+        Boss<JasonAI>(l, BossType.Jason, 6, 14);
+        Play(l);
+        Get<MonsterController>("Jason").health = 3;
+        foreach (var enemy in new[] { Get<MonsterController>("Jason"), Get<MonsterController>("Zombie") })
+        {
+            Assert.True(Until(() => enemy.inAction, 6));
+            enemy.health = 1;
+            Assert.True(enemy.Damage());
+            Host.Run(0.5f);
+            Assert.Null(GameObject.Find("Knife(Clone)"));
+            Assert.Equal(3, G.daveLife);
+        }
     }
 
     [Fact]

@@ -153,11 +153,11 @@ public class ServiceTests : GameTest
     public void DeathScreenPlaysTheAtlasFramesHalfASecondApart()
     {
         var atlas = new GameObject("Atlas").AddComponent<ReadAtlas>();
-        atlas.xmlFile = new TextAsset("<atlas><sprite n=\"d0\" x=\"10\" y=\"0\" w=\"30\" h=\"200\"/><sprite n=\"d1\" x=\"50\" y=\"9\" w=\"40\" h=\"100\"/><sprite n=\"d2\" x=\"0\" y=\"9\" w=\"64\" h=\"1024\"/></atlas>");
+        atlas.xmlFile = new TextAsset("<atlas><sprite n=\"d0\" x=\"10\" y=\"0\" w=\"30\" h=\"200\"/><sprite n=\"d1\" x=\"50\" y=\"9\" w=\"40\" h=\"100\"/><sprite n=\"d2\" x=\"0\" y=\"0\" w=\"64\" h=\"1024\"/></atlas>");
         atlas.deathFile = new Texture2D(512, 1024);
         var screen = atlas.PlayerDeathScreen = new GameObject("Screen").AddComponent<SpriteRenderer>();
         Sprite shown = null;
-        foreach (var rect in new[] { new Rect(10, 824, 30, 200), new Rect(50, 924, 40, 100), new Rect(0, 0, 64, 1024) })
+        foreach (var rect in new[] { new Rect(10, 824, 30, 200), new Rect(50, 915, 40, 100), new Rect(0, 0, 64, 1024) })
         {
             Host.Run(0.48f);
             Assert.Same(shown, screen.sprite);
