@@ -13,31 +13,31 @@ public class FreddyAI : MonoBehaviour
 	public bool isFast = true;
 
 	private MonsterController controller;
-	public UnityEngine.Transform wallCheckUpper;
+	public Transform wallCheckUpper;
 
-	public UnityEngine.Transform wallCheckMiddle;
+	public Transform wallCheckMiddle;
 
-	public UnityEngine.Transform platformEdgeCheck;
+	public Transform platformEdgeCheck;
 
-	public UnityEngine.Transform pointLeft;
+	public Transform pointLeft;
 
-	public UnityEngine.Transform pointRight;
+	public Transform pointRight;
 
-	public UnityEngine.LayerMask onePlatformMask;
+	public LayerMask onePlatformMask;
 
-	public UnityEngine.LayerMask platformEdgeMask;
+	public LayerMask platformEdgeMask;
 
-	public UnityEngine.LayerMask playerMask;
+	public LayerMask playerMask;
 
-	public UnityEngine.LayerMask wallMask;
+	public LayerMask wallMask;
 
-	public UnityEngine.AudioClip axeAttack;
+	public AudioClip axeAttack;
 
-	public UnityEngine.AudioClip jasonLaugh;
+	public AudioClip jasonLaugh;
 
-	public UnityEngine.AudioClip jasonHurt;
+	public AudioClip jasonHurt;
 
-	public UnityEngine.AudioClip jasonDeath;
+	public AudioClip jasonDeath;
 
 	private bool delayPlayerSightCheck;
 
@@ -57,11 +57,11 @@ public class FreddyAI : MonoBehaviour
 
 	private float tempElevation;
 
-	public UnityEngine.Transform[] teleportPoints;
+	public Transform[] teleportPoints;
 
 	private void Awake()
 	{
-		this.controller = base.GetComponent<MonsterController>();
+		controller = GetComponent<MonsterController>();
 	}
 
 	private void Start()
@@ -74,12 +74,12 @@ public class FreddyAI : MonoBehaviour
 		{
 			// Edge and wall checks run first; both also turn the boss, so player checks happen
 			// only on a frame with solid ground ahead and no wall.
-			if (this.CheckPlatformEdge() && !this.CheckWallHit())
+			if (CheckPlatformEdge() && !CheckWallHit())
 			{
-				this.CheckPlayerClose();
-				if (!this.delayPlayerSightCheck)
+				CheckPlayerClose();
+				if (!delayPlayerSightCheck)
 				{
-					this.CheckPlayerInSight();
+					CheckPlayerInSight();
 				}
 			}
 		}
@@ -91,19 +91,19 @@ public class FreddyAI : MonoBehaviour
 	/// </summary>
 	public void OpenTimer()
 	{
-		this.isFast = false;
-		base.StopCoroutine("openTimer");
-		base.StartCoroutine("openTimer", null);
+		isFast = false;
+		StopCoroutine("openTimer");
+		StartCoroutine("openTimer");
 	}
 	
 	private IEnumerator openTimer()
 	{
 		yield return new WaitForSeconds(1.25f);
-		this.isFast = true;
+		isFast = true;
 
 		// Range(0, 2) on ints excludes the upper bound, so this is 0 or 1: a 50% chance to run
 		// away.
-		int decideRun = UnityEngine.Random.Range(0, 2);
+		int decideRun = Random.Range(0, 2);
 
 		if (decideRun == 0)
 		{
@@ -115,7 +115,7 @@ public class FreddyAI : MonoBehaviour
 	{
 		yield return new WaitForSeconds(4.0f);
 
-		this.delayPlayerSightCheck = false;
+		delayPlayerSightCheck = false;
 
 		yield break;
 	}
@@ -126,11 +126,11 @@ public class FreddyAI : MonoBehaviour
 	/// </summary>
 	public bool CheckPlayerInSight()
 	{
-		bool flag = false;
+		bool foundPlayer = false;
 		
-		flag = Physics2D.Linecast(new Vector2(base.transform.position.x + 1f, base.transform.position.y + 1f), new Vector2(base.transform.position.x + 50f, base.transform.position.y + 1f), playerMask);
+		foundPlayer = Physics2D.Linecast(new Vector2(transform.position.x + 1f, transform.position.y + 1f), new Vector2(transform.position.x + 50f, transform.position.y + 1f), playerMask);
 
-		if (flag)
+		if (foundPlayer)
 		{
 			// IsFacingRight is set opposite to the player side because ChangeDirection picks
 			// xSpeed as the reverse of facing; player on the right gives xSpeed 1.
@@ -138,9 +138,9 @@ public class FreddyAI : MonoBehaviour
 			ChangeDirection();
 		}
 
-		flag = Physics2D.Linecast(new Vector2(base.transform.position.x - 1f, base.transform.position.y + 1f), new Vector2(base.transform.position.x - 50f, base.transform.position.y + 1f), playerMask);
+		foundPlayer = Physics2D.Linecast(new Vector2(transform.position.x - 1f, transform.position.y + 1f), new Vector2(transform.position.x - 50f, transform.position.y + 1f), playerMask);
 
-		if (flag)
+		if (foundPlayer)
 		{
 			controller.IsFacingRight = true;
 			ChangeDirection();
@@ -156,18 +156,18 @@ public class FreddyAI : MonoBehaviour
 	public void CheckPlayerClose()
 	{
 
-		bool flag = false;
+		bool foundPlayer = false;
 
 		if (controller.IsFacingRight)
 		{
-			flag = Physics2D.Linecast(new Vector2(base.transform.position.x + 1f, base.transform.position.y + 1f), new Vector2(base.transform.position.x + 8f, base.transform.position.y + 1f), playerMask);
+			foundPlayer = Physics2D.Linecast(new Vector2(transform.position.x + 1f, transform.position.y + 1f), new Vector2(transform.position.x + 8f, transform.position.y + 1f), playerMask);
 		}
 		else
 		{
-			flag = Physics2D.Linecast(new Vector2(base.transform.position.x - 1f, base.transform.position.y + 1f), new Vector2(base.transform.position.x - 8f, base.transform.position.y + 1f), playerMask);
+			foundPlayer = Physics2D.Linecast(new Vector2(transform.position.x - 1f, transform.position.y + 1f), new Vector2(transform.position.x - 8f, transform.position.y + 1f), playerMask);
 		}
 
-		if (flag)
+		if (foundPlayer)
 		{
 			controller.MeleeAttack("Jason_Kill_Melee", "Melee_Attack", 1.25f, false);
 			OpenTimer();
@@ -178,18 +178,18 @@ public class FreddyAI : MonoBehaviour
 	public void CheckPlayerInRange()
 	{
 
-		bool flag = false;
+		bool foundPlayer = false;
 
 		if (controller.IsFacingRight)
 		{
-			flag = Physics2D.Linecast(new Vector2(base.transform.position.x + 1f, base.transform.position.y + 1f), new Vector2(base.transform.position.x + 15f, base.transform.position.y + 1f), playerMask);
+			foundPlayer = Physics2D.Linecast(new Vector2(transform.position.x + 1f, transform.position.y + 1f), new Vector2(transform.position.x + 15f, transform.position.y + 1f), playerMask);
 		}
 		else
 		{
-			flag = Physics2D.Linecast(new Vector2(base.transform.position.x - 1f, base.transform.position.y + 1f), new Vector2(base.transform.position.x - 15f, base.transform.position.y + 1f), playerMask);
+			foundPlayer = Physics2D.Linecast(new Vector2(transform.position.x - 1f, transform.position.y + 1f), new Vector2(transform.position.x - 15f, transform.position.y + 1f), playerMask);
 		}
 
-		if (flag)
+		if (foundPlayer)
 		{
 			if (controller.RangeAttack("Jason_Kill_Range", "Range_Attack", 0.5f))
 			{
@@ -205,23 +205,23 @@ public class FreddyAI : MonoBehaviour
 	/// </summary>
 	public bool CheckPlatformEdge()
 	{
-		bool flag = false;
+		bool edgeDetect = false;
 
 		if (controller.IsFacingRight)
 		{
 			Debug.DrawLine(new Vector2(platformEdgeCheck.position.x, platformEdgeCheck.position.y), new Vector2(platformEdgeCheck.position.x + 1f, platformEdgeCheck.position.y - 1f));
-			flag = Physics2D.Linecast(new Vector2(platformEdgeCheck.position.x, platformEdgeCheck.position.y), new Vector2(platformEdgeCheck.position.x + 1f, platformEdgeCheck.position.y - 1f), platformEdgeMask);
+			edgeDetect = Physics2D.Linecast(new Vector2(platformEdgeCheck.position.x, platformEdgeCheck.position.y), new Vector2(platformEdgeCheck.position.x + 1f, platformEdgeCheck.position.y - 1f), platformEdgeMask);
 
 		}
 		else
 		{
 			Debug.DrawLine(new Vector2(platformEdgeCheck.position.x, platformEdgeCheck.position.y), new Vector2(platformEdgeCheck.position.x - 1f, platformEdgeCheck.position.y - 1f));
-			flag = Physics2D.Linecast(new Vector2(platformEdgeCheck.position.x, platformEdgeCheck.position.y), new Vector2(platformEdgeCheck.position.x - 1f, platformEdgeCheck.position.y - 1f), platformEdgeMask);
+			edgeDetect = Physics2D.Linecast(new Vector2(platformEdgeCheck.position.x, platformEdgeCheck.position.y), new Vector2(platformEdgeCheck.position.x - 1f, platformEdgeCheck.position.y - 1f), platformEdgeMask);
 
 		}
 
 
-		if (!flag)
+		if (!edgeDetect)
 		{
 			ChangeDirection();
 			return false;
@@ -234,36 +234,36 @@ public class FreddyAI : MonoBehaviour
 
 	public bool CheckWallHit()
 	{
-		bool flag = false;
+		bool wallFound = false;
 
 		if (controller.IsFacingRight)
 		{
-			flag = Physics2D.Linecast(new Vector2(wallCheckUpper.position.x, wallCheckUpper.position.y), new Vector2(wallCheckUpper.position.x + 2f, wallCheckUpper.position.y), wallMask);
+			wallFound = Physics2D.Linecast(new Vector2(wallCheckUpper.position.x, wallCheckUpper.position.y), new Vector2(wallCheckUpper.position.x + 2f, wallCheckUpper.position.y), wallMask);
 
-			if (!flag)
+			if (!wallFound)
 			{
-				flag = Physics2D.Linecast(new Vector2(wallCheckMiddle.position.x, wallCheckMiddle.position.y), new Vector2(wallCheckMiddle.position.x + 2f, wallCheckMiddle.position.y), wallMask);
+				wallFound = Physics2D.Linecast(new Vector2(wallCheckMiddle.position.x, wallCheckMiddle.position.y), new Vector2(wallCheckMiddle.position.x + 2f, wallCheckMiddle.position.y), wallMask);
 			}
 
 		}
 		else
 		{
-			flag = Physics2D.Linecast(new Vector2(wallCheckUpper.position.x, wallCheckUpper.position.y), new Vector2(wallCheckUpper.position.x - 2f, wallCheckUpper.position.y), wallMask);
+			wallFound = Physics2D.Linecast(new Vector2(wallCheckUpper.position.x, wallCheckUpper.position.y), new Vector2(wallCheckUpper.position.x - 2f, wallCheckUpper.position.y), wallMask);
 
-			if (!flag)
+			if (!wallFound)
 			{
-				flag = Physics2D.Linecast(new Vector2(wallCheckMiddle.position.x, wallCheckMiddle.position.y), new Vector2(wallCheckMiddle.position.x - 2f, wallCheckMiddle.position.y), wallMask);
+				wallFound = Physics2D.Linecast(new Vector2(wallCheckMiddle.position.x, wallCheckMiddle.position.y), new Vector2(wallCheckMiddle.position.x - 2f, wallCheckMiddle.position.y), wallMask);
 			}
 		}
 
 
 		// A wall hit suspends the long sight check for 4 s so a player behind the wall cannot pull
 		// the boss straight back into it.
-		if (flag)
+		if (wallFound)
 		{
-			if (!this.delayPlayerSightCheck)
+			if (!delayPlayerSightCheck)
 			{
-				this.delayPlayerSightCheck = true;
+				delayPlayerSightCheck = true;
 				StartCoroutine(DelayPlayerSightCheck());
 			}
 			ChangeDirection();
@@ -347,18 +347,18 @@ public class FreddyAI : MonoBehaviour
 		// other skins grant none.
 		if (GameManager.instance.currentSkinIndex == 0)
 		{
-			UnityEngine.Debug.Log("achievemtn unlocked killed the killer");
+			Debug.Log("achievemtn unlocked killed the killer");
 			GooglePlayServicesManager.instance.UnlockAchievement("ACHIEVEMENT_ID_KILLED_THE_KILLER", 100f);
 
 			if (GameManager.instance.currentDifficulty == Difficulty.ClassicMode)
 			{
-				UnityEngine.Debug.Log("achievemtn unlocked dangerous dave");
+				Debug.Log("achievemtn unlocked dangerous dave");
 				GooglePlayServicesManager.instance.UnlockAchievement("ACHIEVEMENT_ID_DANGEROUS_DAVE", 100f);
 			}
 		}
 		else if (GameManager.instance.currentSkinIndex == 1)
 		{
-			UnityEngine.Debug.Log("achievemtn unlocked jason vs jason");
+			Debug.Log("achievemtn unlocked jason vs jason");
 			GooglePlayServicesManager.instance.UnlockAchievement("ACHIEVEMENT_ID_JASON_VS_JASON", 100f);
 		}
 		
@@ -475,37 +475,36 @@ public class FreddyAI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Expects teleportPoints[0] as the right bound and [1] as the left. The variable named yPos
-	/// holds an x coordinate.
+	/// Expects teleportPoints[0] as the right bound and [1] as the left.
 	/// </summary>
 	public void Teleport(bool isNearDave)
 	{
 		if (isNearDave)
 		{
-			float yPos = 0;
+			float xPos = 0;
 
 			if (Random.Range(0, 2) == 0)
 			{
-				yPos = ( GameManager.instance.dave.transform.localPosition.x + 2);
+				xPos = ( GameManager.instance.dave.transform.localPosition.x + 2);
 
 				// If 2 units right of the player is outside the bounds the other side is used;
 				// that fallback is not checked again.
-				if (yPos > teleportPoints[0].localPosition.x || yPos < teleportPoints[1].localPosition.x)
+				if (xPos > teleportPoints[0].localPosition.x || xPos < teleportPoints[1].localPosition.x)
 				{
-					yPos = (GameManager.instance.dave.transform.localPosition.x - 2);
+					xPos = (GameManager.instance.dave.transform.localPosition.x - 2);
 				}
 			}
 			else
 			{
-				yPos = (GameManager.instance.dave.transform.localPosition.x - 2);
+				xPos = (GameManager.instance.dave.transform.localPosition.x - 2);
 
-				if (yPos > teleportPoints[0].localPosition.x || yPos < teleportPoints[1].localPosition.x)
+				if (xPos > teleportPoints[0].localPosition.x || xPos < teleportPoints[1].localPosition.x)
 				{
-					yPos = (GameManager.instance.dave.transform.localPosition.x + 2);
+					xPos = (GameManager.instance.dave.transform.localPosition.x + 2);
 				}
 			}
 
-			transform.localPosition = new Vector3(yPos, tempElevation, transform.localPosition.z);
+			transform.localPosition = new Vector3(xPos, tempElevation, transform.localPosition.z);
 		}
 		else
 		{
