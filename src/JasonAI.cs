@@ -305,10 +305,10 @@ public class JasonAI : MonoBehaviour
     {
         // method for finding the player in range of attack
         float playerGroundPos = GameManager.instance.dave.groundedTrans.position.y;
-        float playerTopPos = GameManager.instance.dave.groundedTrans.position.x;
+        float playerXPos = GameManager.instance.dave.groundedTrans.position.x;
 
         float yDistanceFromPlayer = (controller.groundedTrans.position.y - playerGroundPos);
-        float xDistanceFromPlayer = (controller.groundedTrans.position.x - playerTopPos);
+        float xDistanceFromPlayer = (controller.groundedTrans.position.x - playerXPos);
 
         // True when Jason's ground point is between 0 and 11 units above the player's and
         // horizontally within 12 units either way. For example, Jason at y 20 and the player at y

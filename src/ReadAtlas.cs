@@ -30,9 +30,9 @@ public class ReadAtlas : MonoBehaviour {
         // Attributes are read by position, so XML attribute order matters: 1 is x, 2 y from the
         // top, 3 width, 4 height. Rect y counts from the bottom: on a 1024-high texture, y 0 and
         // height 200 give 824. At least one sprite node is required.
-        Sprite cool = Sprite.Create(deathFile, new Rect(int.Parse(sprites[imgNr].Attributes.Item(1).Value), deathFile.height - int.Parse(sprites[imgNr].Attributes.Item(2).Value) - int.Parse(sprites[imgNr].Attributes.Item(4).Value), int.Parse(sprites[imgNr].Attributes.Item(3).Value), int.Parse(sprites[imgNr].Attributes.Item(4).Value)), new Vector2(0.5f, 0.5f), 100);
+        Sprite frame = Sprite.Create(deathFile, new Rect(int.Parse(sprites[imgNr].Attributes.Item(1).Value), deathFile.height - int.Parse(sprites[imgNr].Attributes.Item(2).Value) - int.Parse(sprites[imgNr].Attributes.Item(4).Value), int.Parse(sprites[imgNr].Attributes.Item(3).Value), int.Parse(sprites[imgNr].Attributes.Item(4).Value)), new Vector2(0.5f, 0.5f), 100);
         yield return new WaitForSeconds(0.5f);
-        PlayerDeathScreen.sprite = cool;
+        PlayerDeathScreen.sprite = frame;
         imgNr++;
         // Each frame starts a new coroutine, so every frame shows 0.5 s after the last.
         if (imgNr < sprites.Count)

@@ -225,17 +225,17 @@ public class ZombieAI : MonoBehaviour
 	/// </summary>
 	public bool FindPlayerInVicinity()
 	{
-		float yy = GameManager.instance.dave.groundedTrans.position.y;
-		float xx = GameManager.instance.dave.groundedTrans.position.x;
+		float playerY = GameManager.instance.dave.groundedTrans.position.y;
+		float playerX = GameManager.instance.dave.groundedTrans.position.x;
 
-		float yDifference = (controller.groundedTrans.position.y - yy);
-		float xdifference = (controller.groundedTrans.position.x - xx);
+		float yDifference = (controller.groundedTrans.position.y - playerY);
+		float xDifference = (controller.groundedTrans.position.x - playerX);
 		// The player must be lower by more than 0 and less than 11 units, and within 12 units
 		// either side. For example, a zombie at y 10 and a player at y 2 gives a difference of 8,
 		// which passes.
 		if (yDifference < 11 && yDifference > 0)
 		{
-			if (xdifference < 12 && xdifference > -12)
+			if (xDifference < 12 && xDifference > -12)
 			{
 				return true;
 			}
@@ -265,8 +265,8 @@ public class ZombieAI : MonoBehaviour
     /// </summary>
     public void StartWalkingDown()
 	{
-		float yy = GameManager.instance.dave.groundedTrans.position.y;
-		if(yy < controller.groundedTrans.position.y)
+		float playerY = GameManager.instance.dave.groundedTrans.position.y;
+		if(playerY < controller.groundedTrans.position.y)
 		{
 			isWalkingDown = true;
 			controller.xSpeed = 0f;
