@@ -104,10 +104,10 @@ public class GameManager : MonoBehaviour
   
 	public void SpawnDave()
 	{
-		Transform transform1 = levelLoader.currentLevel.levelMainCheckPoint.transform;
+		Transform checkPoint = levelLoader.currentLevel.levelMainCheckPoint.transform;
 		
 		// currentSkinSelected indexes davePrefab directly and must stay inside its length.
-		GameObject daveGO = Instantiate(davePrefab[currentSkinSelected], transform1.position, Quaternion.identity) as GameObject;
+		GameObject daveGO = Instantiate(davePrefab[currentSkinSelected], checkPoint.position, Quaternion.identity);
 		dave = daveGO.GetComponent<DaveController>();
 	}
 	
@@ -148,15 +148,13 @@ public class GameManager : MonoBehaviour
 
 	public void UpdateHighScore()
     {
-		long current = score;
-
 		// Stored as a string because PlayerPrefs has no long type; the int setter would truncate a
 		// long score.
 		highScore = long.Parse(PlayerPrefs.GetString("highscore", "0"));
 
-		if (current > highScore)
+		if (score > highScore)
 		{
-			highScore = current;
+			highScore = score;
 			
 			PlayerPrefs.SetString("highscore", highScore.ToString());
 

@@ -421,7 +421,7 @@ public class MonsterController : MonoBehaviour
         
  		xSpeed = lastmove;
 
-        GameObject projectile = Instantiate(projectilePrefab, new Vector3(transform.position.x + projectileOffset.x, transform.position.y + projectileOffset.y, 0), Quaternion.identity) as GameObject;
+        GameObject projectile = Instantiate(projectilePrefab, new Vector3(transform.position.x + projectileOffset.x, transform.position.y + projectileOffset.y, 0), Quaternion.identity);
         // A positive x scale fires left and a negative one fires right. With a scale of exactly 0
         // the projectile is never launched.
         if (transform.localScale.x > 0)
@@ -460,7 +460,7 @@ public class MonsterController : MonoBehaviour
 
         xSpeed = lastmove;
 
-        GameObject projectile = Instantiate(projectilePrefab, new Vector3(GameManager.instance.dave.transform.localPosition.x, transform.position.y, 0), Quaternion.identity) as GameObject;
+        GameObject projectile = Instantiate(projectilePrefab, new Vector3(GameManager.instance.dave.transform.localPosition.x, transform.position.y, 0), Quaternion.identity);
         
         yield return new WaitForSeconds(0.3f);
         Destroy(projectile, 2f);
@@ -468,7 +468,7 @@ public class MonsterController : MonoBehaviour
 
 	public void SpawnScore()
 	{
-		GameObject scoreTextRef = Instantiate(scoreText) as GameObject;
+		GameObject scoreTextRef = Instantiate(scoreText);
 		scoreTextRef.GetComponentInChildren<TextMesh>().text = score.ToString();
 		scoreTextRef.transform.position = transform.position;
         // The score is added to the level total here, once per kill.

@@ -195,16 +195,16 @@ public class UIManager : MonoBehaviour
                     float currentHealth = GameManager.instance.levelLoader.currentLevel.boss.health;
                     bossHealthBar.SetActive(true);
                     // Calculates Boss Health Bar And Status
-                    float healthPerThird = (float)(currentHealth / totalHealth);
-                    if (healthPerThird > 0.75f)
+                    float healthFraction = currentHealth / totalHealth;
+                    if (healthFraction > 0.75f)
                     {
                         bossHealth.color = healthColorLevels[0];
                     }
-                    else if (healthPerThird > 0.50f)
+                    else if (healthFraction > 0.50f)
                     {
                         bossHealth.color = healthColorLevels[1];
                     }
-                    else if (healthPerThird > 0.25f)
+                    else if (healthFraction > 0.25f)
                     {
                         bossHealth.color = healthColorLevels[2];
                     }
@@ -213,7 +213,7 @@ public class UIManager : MonoBehaviour
                         bossHealth.color = healthColorLevels[3];
                     }
 
-                    bossHealth.fillAmount = healthPerThird;
+                    bossHealth.fillAmount = healthFraction;
 
                     // Change Health Color When The Boss Become Immortal
                     if (GameManager.instance.levelLoader.currentLevel.boss.gameObject.GetComponent<MonsterController>().bossType == BossType.Jason)
